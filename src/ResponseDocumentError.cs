@@ -10,6 +10,7 @@ namespace FSharp.JsonApi
     /// first by case, then field by field.
     /// </summary>
     [Serializable]
+    [CompilationMapping(SourceConstructFlags.SumType)]
     [RequireQualifiedAccess]
     public abstract class ResponseDocumentError : IEquatable<ResponseDocumentError>, IStructuralEquatable, IComparable<ResponseDocumentError>, IComparable, IStructuralComparable
     {
@@ -32,26 +33,31 @@ namespace FSharp.JsonApi
         /// The constructors are internal, so these factories are the only public way to build each
         /// case.
         /// </summary>
+        [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
         public static ResponseDocumentError NewInvalidNull(string jsonPointer, bool overridden) =>
             new InvalidNull(jsonPointer, overridden);
 
         public bool IsInvalidNull => Tag == 0;
 
+        [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
         public static ResponseDocumentError NewInvalidNullOrMissing(string jsonPointer) =>
             new InvalidNullOrMissing(jsonPointer);
 
         public bool IsInvalidNullOrMissing => Tag == 1;
 
+        [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
         public static ResponseDocumentError NewFieldWriteOnly(string jsonPointer, bool overridden) =>
             new FieldWriteOnly(jsonPointer, overridden);
 
         public bool IsFieldWriteOnly => Tag == 2;
 
+        [CompilationMapping(SourceConstructFlags.UnionCase, 3)]
         public static ResponseDocumentError NewUnexpectedRelationshipType(string pointer, string actual, FSharpList<string> expected) =>
             new UnexpectedRelationshipType(pointer, actual, expected);
 
         public bool IsUnexpectedRelationshipType => Tag == 3;
 
+        [CompilationMapping(SourceConstructFlags.UnionCase, 4)]
         public static ResponseDocumentError NewInvalidRelationshipType(string jsonPointer, string invalidType, FSharpList<string> allowedTypes) =>
             new InvalidRelationshipType(jsonPointer, invalidType, allowedTypes);
 
@@ -159,8 +165,10 @@ namespace FSharp.JsonApi
                 _overridden = overridden;
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 0, 0)]
             public string jsonPointer => _jsonPointer;
 
+            [CompilationMapping(SourceConstructFlags.Field, 0, 1)]
             public bool overridden => _overridden;
 
             internal override int CompareFields(ResponseDocumentError other, IComparer comp)
@@ -202,6 +210,7 @@ namespace FSharp.JsonApi
                 _jsonPointer = jsonPointer;
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 1, 0)]
             public string jsonPointer => _jsonPointer;
 
             internal override int CompareFields(ResponseDocumentError other, IComparer comp)
@@ -235,8 +244,10 @@ namespace FSharp.JsonApi
                 _overridden = overridden;
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 2, 0)]
             public string jsonPointer => _jsonPointer;
 
+            [CompilationMapping(SourceConstructFlags.Field, 2, 1)]
             public bool overridden => _overridden;
 
             internal override int CompareFields(ResponseDocumentError other, IComparer comp)
@@ -277,10 +288,13 @@ namespace FSharp.JsonApi
                 _expected = expected;
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 3, 0)]
             public string pointer => _pointer;
 
+            [CompilationMapping(SourceConstructFlags.Field, 3, 1)]
             public string actual => _actual;
 
+            [CompilationMapping(SourceConstructFlags.Field, 3, 2)]
             public FSharpList<string> expected => _expected;
 
             internal override int CompareFields(ResponseDocumentError other, IComparer comp)
@@ -329,10 +343,13 @@ namespace FSharp.JsonApi
                 _allowedTypes = allowedTypes;
             }
 
+            [CompilationMapping(SourceConstructFlags.Field, 4, 0)]
             public string jsonPointer => _jsonPointer;
 
+            [CompilationMapping(SourceConstructFlags.Field, 4, 1)]
             public string invalidType => _invalidType;
 
+            [CompilationMapping(SourceConstructFlags.Field, 4, 2)]
             public FSharpList<string> allowedTypes => _allowedTypes;
 
             internal override int CompareFields(ResponseDocumentError other, IComparer comp)
